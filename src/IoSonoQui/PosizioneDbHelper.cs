@@ -114,6 +114,13 @@ namespace IoSonoQui
 
         public void UpdateContact(Posizione contitem)
         {
+            SQLiteDatabase db = this.WritableDatabase;
+            ContentValues values = new ContentValues();
+            values.Put("Alias", contitem.Alias);
+            values.Put("Indirizzo", contitem.Indirizzo);
+            values.Put("Latitudine", contitem.Latitudine);
+            values.Put("Longitudine", contitem.Longitudine);
+            db.Update("Posizione", values, "Id=?", new string[] { contitem.Id.ToString() });
         }
 
         // delete Posissione

@@ -104,6 +104,8 @@ namespace IoSonoQui {
 			
 			public const int btnRubrica = 2131165207;
 			
+			public const int btnSeleziona = 2131165220;
+			
 			public const int contactList_listView = 2131165214;
 			
 			public const int lblIndirizzo = 2131165200;
@@ -115,6 +117,8 @@ namespace IoSonoQui {
 			public const int lblNumero = 2131165203;
 			
 			public const int linearLayout1 = 2131165208;
+			
+			public const int ListaContatti = 2131165219;
 			
 			public const int linearLayout2 = 2131165205;
 			
