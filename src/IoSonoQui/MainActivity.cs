@@ -166,6 +166,7 @@ namespace IoSonoQui
                 alert.SetTitle(msg);
                 alert.SetView(et);
                 alert.SetPositiveButton(GetString(Resource.String.OK), RegistraPosizione);
+                alert.SetNegativeButton(GetString(Resource.String.Annulla), CancelPosizione);
                 var dialog = alert.Create();
                 dialog.Show();
 

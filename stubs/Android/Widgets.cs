@@ -11,7 +11,7 @@ namespace Android.Views
         internal string IdName, Background;
         internal readonly List<View> Children = new();
 
-        public View(Context context)
+        internal View(Context context)
         {
         }
 
@@ -37,7 +37,7 @@ namespace Android.Views
 
     public class ViewGroup : View
     {
-        public ViewGroup(Context context) : base(context)
+        internal ViewGroup(Context context) : base(context)
         {
         }
     }
@@ -58,7 +58,7 @@ namespace Android.Widget
     {
         string text;
 
-        public TextView(Context context) : base(context)
+        internal TextView(Context context) : base(context)
         {
         }
 
@@ -78,14 +78,14 @@ namespace Android.Widget
 
     public class Button : TextView
     {
-        public Button(Context context) : base(context)
+        internal Button(Context context) : base(context)
         {
         }
     }
 
     public class CheckedTextView : TextView
     {
-        public CheckedTextView(Context context) : base(context)
+        internal CheckedTextView(Context context) : base(context)
         {
         }
 
@@ -94,7 +94,7 @@ namespace Android.Widget
 
     public class ImageView : View
     {
-        public ImageView(Context context) : base(context)
+        internal ImageView(Context context) : base(context)
         {
         }
     }
@@ -103,7 +103,7 @@ namespace Android.Widget
     {
         internal readonly List<TabSpec> Tabs = new();
 
-        public TabHost(Context context) : base(context)
+        internal TabHost(Context context) : base(context)
         {
         }
 
@@ -139,9 +139,7 @@ namespace Android.Widget
 
     public enum ChoiceMode
     {
-        None,
-        Single,
-        Multiple,
+        Multiple = 2,
     }
 
     public class AdapterView : ViewGroup
@@ -149,7 +147,7 @@ namespace Android.Widget
         internal BaseAdapter adapter;
         internal List<View> Rows = new();
 
-        public AdapterView(Context context) : base(context)
+        internal AdapterView(Context context) : base(context)
         {
         }
 
@@ -189,7 +187,7 @@ namespace Android.Widget
     {
         readonly HashSet<int> checkedItems = new();
 
-        public ListView(Context context) : base(context)
+        internal ListView(Context context) : base(context)
         {
         }
 
@@ -291,7 +289,6 @@ namespace Android.Widget
     public enum ToastLength
     {
         Short,
-        Long,
     }
 
     public class Toast : Java.Lang.Object

@@ -109,10 +109,11 @@ namespace IoSonoQui.Tests
             Assert.Contains("intent: android.intent.action.SEND package=com.whatsapp text=Io sono qui: Piazza del Duomo 1,20122,Milano. Coordinate: 45.4645,9.1901\n" + Download, output);
         }
 
-        // Casa at Milano, then Firenze with no alias, saved on this test's storage.
+        // Casa at Milano, then Firenze with no alias, saved on this test's storage after one Registra cancelled.
         string SaveTwo()
         {
-            string output = Run(storage, "gps 45.4645 9.1901", "tap btnRegistraPosizione", "type dialog Casa", "tap OK", "gps 43.77 11.25", "tap btnRegistraPosizione", "tap OK", "screen");
+            string output = Run(storage, "gps 45.4645 9.1901", "tap btnRegistraPosizione", "tap Annulla", "tap btnRegistraPosizione", "type dialog Casa", "tap OK", "gps 43.77 11.25", "tap btnRegistraPosizione", "tap OK", "screen");
+            Assert.DoesNotContain("no view", output);
             Assert.Equal(2, output.Split("toast: Posizione aggiunta").Length - 1);
             return LastScreen(output);
         }
@@ -172,6 +173,9 @@ namespace IoSonoQui.Tests
             found.Latitudine = "40.86";
             helper.UpdateContact(found);
             helper.DeleteContact(null);
+            var cursor = helper.getContactById(found.Id);
+            Assert.True(cursor.MoveToFirst());
+            Assert.Equal("Casa", cursor.GetString(cursor.GetColumnIndex("Alias")));
             var all = new PosizioneDbHelper(new Activity()).GetAllContacts();
             Assert.Equal(new[] { "Casa 40.86 14.26 Via Toledo 256", "Ufficio 45.07 7.68 Via Roma 101" }, all.Select(p => $"{p.Alias} {p.Latitudine} {p.Longitudine} {p.Indirizzo}"));
             Assert.Empty(helper.GetContactsBySearchName("mare"));
