@@ -233,10 +233,9 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ExtraText = "android.intent.extra.TEXT";
 
-        internal string Action, MimeType, Package;
+        internal string Action, Package;
         internal Net.Uri Data;
         internal Type Component;
-        internal ActivityFlags Flags;
         internal readonly Dictionary<string, object> Extras = new();
 
         public Intent(string action) => Action = action;
@@ -245,11 +244,7 @@ namespace Android.Content
 
         public Intent(Context packageContext, Type type) => Component = type;
 
-        public Intent SetType(string type)
-        {
-            MimeType = type;
-            return this;
-        }
+        public Intent SetType(string type) => this;
 
         public Intent SetPackage(string packageName)
         {
@@ -257,11 +252,7 @@ namespace Android.Content
             return this;
         }
 
-        public Intent AddFlags(ActivityFlags flags)
-        {
-            Flags |= flags;
-            return this;
-        }
+        public Intent AddFlags(ActivityFlags flags) => this;
 
         public Intent PutExtra(string name, string value)
         {

@@ -121,13 +121,8 @@ namespace Android.Widget
         public class TabSpec : Java.Lang.Object
         {
             internal string Tag, Indicator;
-            internal int Content;
 
-            public TabSpec SetContent(int viewId)
-            {
-                Content = viewId;
-                return this;
-            }
+            public TabSpec SetContent(int viewId) => this;
 
             public TabSpec SetIndicator(string label)
             {
