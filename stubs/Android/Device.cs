@@ -27,7 +27,11 @@ namespace Android
     {
         static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
 
-        static Type Class(string kind) => Device.App.GetTypes().First(t => t.Name == "Resource" && t.DeclaringType == null).GetNestedType(kind);
+        static Type resource;
+        static XElement strings;
+
+        static Type Class(string kind) =>
+            (resource ??= Device.App.GetTypes().First(t => t.Name == "Resource" && t.DeclaringType == null)).GetNestedType(kind);
 
         static string Folder(string name) => Path.Combine(Path.GetDirectoryName(Device.App.Location), "Resources", name);
 
@@ -40,7 +44,7 @@ namespace Android
         internal static string String(int id) => Named(Name("String", id));
 
         static string Named(string name) =>
-            XDocument.Load(Path.Combine(Folder("values"), "Strings.xml")).Root.Elements("string")
+            (strings ??= XDocument.Load(Path.Combine(Folder("values"), "Strings.xml")).Root).Elements("string")
                 .First(e => (string)e.Attribute("name") == name).Value.Trim().Trim('"').Replace("\\'", "'").Replace("\\n", "\n");
 
         internal static string Drawable(int id) => Path.GetFileName(Directory.GetFiles(Folder("drawable"), Name("Drawable", id) + ".*").Single());
