@@ -364,7 +364,7 @@ namespace IoSonoQui
 
                 if (address != null)
                 {
-                    txtIndirizzo.Text = address.Thoroughfare.Trim() + " " + address.FeatureName.Trim() + "," + address.PostalCode.Trim() + "," + address.Locality;
+                    txtIndirizzo.Text = address.Thoroughfare?.Trim() + " " + address.FeatureName?.Trim() + "," + address.PostalCode?.Trim() + "," + address.Locality;
                 }
             }
             catch (Exception e)

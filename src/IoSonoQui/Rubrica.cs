@@ -101,8 +101,8 @@ namespace IoSonoQui
 
 			if (((CheckedTextView)view).Checked)
 			{
-				itemNumber.Add(lista.GetItemAtPosition(position).ToString().Split('-')[1]);
-				itemName.Add(lista.GetItemAtPosition(position).ToString().Split('-')[0]);
+				itemNumber.Add(lista.GetItemAtPosition(position).ToString().Split('-').Last());
+				itemName.Add(string.Join("-", lista.GetItemAtPosition(position).ToString().Split('-').SkipLast(1)));
 				itemPosition.Add(position.ToString());
 
 				btnSeleziona.Text = "";
@@ -110,8 +110,8 @@ namespace IoSonoQui
 			}
 			else
 			{
-				itemNumber.Remove(lista.GetItemAtPosition(position).ToString().Split('-')[1]);
-				itemName.Remove(lista.GetItemAtPosition(position).ToString().Split('-')[0]);
+				itemNumber.Remove(lista.GetItemAtPosition(position).ToString().Split('-').Last());
+				itemName.Remove(string.Join("-", lista.GetItemAtPosition(position).ToString().Split('-').SkipLast(1)));
 				itemPosition.Remove(position.ToString());
 
 				btnSeleziona.Text = "";

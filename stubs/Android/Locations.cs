@@ -92,18 +92,19 @@ namespace Android.Locations
             table.OrderBy(a => Math.Pow(a.Latitude - latitude, 2) + Math.Pow((a.Longitude - longitude) * Math.Cos(latitude * Math.PI / 180), 2))
                 .Take(maxResults).ToList();
 
-        // One address a line: latitude, longitude, street, number, postcode, city, separated by tabs.
+        // One address a line: latitude, longitude, street, number (or place name), postcode, city, separated by tabs;
+        // a field left empty is unknown, and null as on a phone.
         static List<Address> Read()
         {
             using var reader = new StreamReader(typeof(Geocoder).Assembly.GetManifestResourceStream("Geocoder.tsv"));
-            return reader.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(line => line.Split('\t')).Select(f => new Address
+            return reader.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(line => line.TrimEnd('\r').Split('\t').Select(f => f == "" ? null : f).ToArray()).Select(f => new Address
             {
                 Latitude = double.Parse(f[0], CultureInfo.InvariantCulture),
                 Longitude = double.Parse(f[1], CultureInfo.InvariantCulture),
                 Thoroughfare = f[2],
                 FeatureName = f[3],
                 PostalCode = f[4],
-                Locality = f[5].Trim(),
+                Locality = f[5],
             }).ToList();
         }
     }

@@ -9,7 +9,7 @@ namespace IoSonoQui.Tests
     {
         const string Milano = "txtIndirizzo: Piazza del Duomo 1,20122,Milano";
         const string Download = "Scarica anche tu Io Sono Qui: https://play.google.com/store/apps/details?id=com.iosonoqui";
-        static readonly string[] Contacts = { "contact +393331112222 Mario Rossi", "contact 3470001111 Anna Bianchi", "contact 3470001111 Anna Bianchi", "contact 0612345 Zeno Verdi", "gps 45.4645 9.1901" };
+        static readonly string[] Contacts = { "contact +393331112222 Mario Rossi", "contact 3470001111 Anna-Maria Bianchi", "contact 3470001111 Anna-Maria Bianchi", "contact 0612345 Zeno Verdi", "gps 45.4645 9.1901" };
 
         readonly string storage = "--data " + Directory.CreateTempSubdirectory().FullName;
 
@@ -44,12 +44,13 @@ namespace IoSonoQui.Tests
         [Fact]
         public void FixShowsCoordinatesAndAddressAndStopsWhileAnotherActivityRuns()
         {
-            var screens = Run(storage, "gps 45.4645 9.1901", "screen", "tap btnRubrica", "gps 41.89 12.49", "back", "screen", "gps 41.89 12.49", "screen").Split("> screen");
+            var screens = Run(storage, "gps 45.4645 9.1901", "screen", "tap btnRubrica", "gps 41.89 12.49", "back", "screen", "gps 41.89 12.49", "screen", "gps 45.83 6.86", "screen").Split("> screen");
             foreach (var line in new[] { "txtLatitudine: 45.4645\n", "txtLongitudine: 9.1901\n", Milano, "btnRubrica: Rubrica\n", "btnRegistraPosizione: Registra\n",
                 "btnInviaWA: Invia WhatsApp (disabled)" })
                 Assert.Contains(line, screens[1]);
             Assert.Contains(Milano, screens[2]);
             Assert.Contains("txtIndirizzo: Piazza del Colosseo 1,00184,Roma", screens[3]);
+            Assert.Contains("txtIndirizzo:  Monte Bianco,,Courmayeur", screens[4]);
         }
 
         [Fact]
@@ -75,14 +76,14 @@ namespace IoSonoQui.Tests
             string output = Run(storage, Contacts.Concat(new[] { "tap btnRubrica", "screen", "item ListaContatti 0", "item ListaContatti 2", "item ListaContatti 1",
                 "item ListaContatti 2", "screen", "tap btnSeleziona", "screen", "tap btnInviaPosizione" }).ToArray());
             var screens = output.Split("> screen");
-            Assert.Contains("ListaContatti\n    0: [ ] Anna Bianchi - 3470001111\n    1: [ ] Mario Rossi - 3331112222\n    2: [ ] Zeno Verdi - 0612345\n  btnSeleziona: OK", screens[1]);
-            Assert.Contains("0: [x] Anna Bianchi - 3470001111\n    1: [x] Mario Rossi - 3331112222\n    2: [ ] Zeno Verdi - 0612345\n  btnSeleziona: Selezionati: 2", screens[2]);
-            Assert.Contains("txtName: Anna Bianchi - Mario Rossi", screens[3]);
+            Assert.Contains("ListaContatti\n    0: [ ] Anna-Maria Bianchi - 3470001111\n    1: [ ] Mario Rossi - 3331112222\n    2: [ ] Zeno Verdi - 0612345\n  btnSeleziona: OK", screens[1]);
+            Assert.Contains("0: [x] Anna-Maria Bianchi - 3470001111\n    1: [x] Mario Rossi - 3331112222\n    2: [ ] Zeno Verdi - 0612345\n  btnSeleziona: Selezionati: 2", screens[2]);
+            Assert.Contains("txtName: Anna-Maria Bianchi - Mario Rossi", screens[3]);
             Assert.Contains("btnInviaPosizione: Invia SMS\n", screens[3]);
             string position = "Io sono qui: Piazza del Duomo 1,20122,Milano. Coordinate: 45.4645,9.1901";
             Assert.Equal(new[] { $"sms to 3470001111: {position}", $"sms to 3470001111: {Download}", $"sms to 3331112222: {position}", $"sms to 3331112222: {Download}" },
                 output.Split('\n').Where(line => line.StartsWith("sms")));
-            Assert.Contains("toast: SMS inviato a: Anna Bianchi - Mario Rossi", output);
+            Assert.Contains("toast: SMS inviato a: Anna-Maria Bianchi - Mario Rossi", output);
         }
 
         [Fact]
@@ -99,7 +100,7 @@ namespace IoSonoQui.Tests
         public void RubricaOpenedAgainShowsTheEarlierChoice()
         {
             string output = Run(storage, Contacts.Concat(new[] { "tap btnRubrica", "item ListaContatti 2", "tap btnSeleziona", "tap btnRubrica", "screen" }).ToArray());
-            Assert.Contains("0: [ ] Anna Bianchi - 3470001111\n    1: [ ] Mario Rossi - 3331112222\n    2: [x] Zeno Verdi - 0612345\n  btnSeleziona: Selezionati: 1", LastScreen(output));
+            Assert.Contains("0: [ ] Anna-Maria Bianchi - 3470001111\n    1: [ ] Mario Rossi - 3331112222\n    2: [x] Zeno Verdi - 0612345\n  btnSeleziona: Selezionati: 1", LastScreen(output));
         }
 
         [Fact]
