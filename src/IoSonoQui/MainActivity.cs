@@ -4,11 +4,9 @@ using Android.Widget;
 using Android.Locations;
 using Android.OS;
 using System.Linq;
-using Android.Runtime;
 using System.Collections.Generic;
 using Android.Telephony;
 using Android.Content;
-using Android.Net;
 
 namespace IoSonoQui
 {

@@ -2,10 +2,8 @@ using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using IoSonoQui;
 using System.Collections.Generic;
 using System;
-using Android.Text;
 
 namespace IoSonoQui
 {

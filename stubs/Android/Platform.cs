@@ -43,14 +43,6 @@ namespace Android
     }
 }
 
-namespace Android.Text
-{
-    // PosizioneBaseAdapter.cs names this namespace and uses nothing from it.
-    internal static class Unused
-    {
-    }
-}
-
 namespace Android.OS
 {
     public class Bundle : Java.Lang.Object
