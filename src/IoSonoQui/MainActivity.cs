@@ -37,7 +37,7 @@ namespace IoSonoQui
         TabHost.TabSpec spec;
 
         ListView lv;
-        IList<Posizione> listItsms;
+        IList<Posizione> listItems;
 
         EditText et;
         #endregion
@@ -390,17 +390,17 @@ namespace IoSonoQui
             PosizioneDbHelper myContactBaseHelper = new PosizioneDbHelper(this);
 
             // Get all the contacts
-            listItsms = myContactBaseHelper.GetAllContacts();
+            listItems = myContactBaseHelper.GetAllContacts();
 
             // Bind data with the listview adapter
-            lv.Adapter = new PosizioneBaseAdapter(this, listItsms);
-            lv.ItemClick -= lv_ItemLongClick;
-            lv.ItemClick += lv_ItemLongClick;
+            lv.Adapter = new PosizioneBaseAdapter(this, listItems);
+            lv.ItemClick -= lv_ItemClick;
+            lv.ItemClick += lv_ItemClick;
         }
 
-        private void lv_ItemLongClick(object sender, AdapterView.ItemClickEventArgs e)
+        private void lv_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            Posizione objcontact = listItsms[e.Position];
+            Posizione objcontact = listItems[e.Position];
             string Latitudine = string.Empty;
             string Longitudine = string.Empty;
 
