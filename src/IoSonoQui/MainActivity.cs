@@ -95,7 +95,6 @@ namespace IoSonoQui
         #region 02 - Eventi Pulsanti
         public void InviaPosizione(object sender, EventArgs eventArgs)
         {
-            var message = "";
             String mgs;
 
 
@@ -176,13 +175,13 @@ namespace IoSonoQui
             Posizione objContact = new Posizione();
             PosizioneDbHelper db = new PosizioneDbHelper(this);
 
-            objContact.Latitudine = txtLatitudine.Text.ToString();
-            objContact.Longitudine = txtLongitudine.Text.ToString();
-            objContact.Indirizzo = txtIndirizzo.Text.ToString();
-            objContact.Alias = et.Text.ToString();
+            objContact.Latitudine = txtLatitudine.Text;
+            objContact.Longitudine = txtLongitudine.Text;
+            objContact.Indirizzo = txtIndirizzo.Text;
+            objContact.Alias = et.Text;
             if (string.IsNullOrEmpty(et.Text))
             {
-                objContact.Alias = txtIndirizzo.Text.ToString();
+                objContact.Alias = txtIndirizzo.Text;
             }
 
             db.AddNewContact(objContact);
@@ -365,7 +364,7 @@ namespace IoSonoQui
                     txtIndirizzo.Text = address.Thoroughfare?.Trim() + " " + address.FeatureName?.Trim() + "," + address.PostalCode?.Trim() + "," + address.Locality;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 Android.Widget.Toast.MakeText(this, "Errore nell'applicazione.", Android.Widget.ToastLength.Short).Show();
             }

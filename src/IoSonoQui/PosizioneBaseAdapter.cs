@@ -64,7 +64,6 @@ namespace IoSonoQui
                         int pos = (int)senderview.Tag;
 
                         string ID = contactListArrayList[pos].Id.ToString();
-                        string Alias = contactListArrayList[pos].Alias;
                         contactListArrayList.RemoveAt(pos);
                         DeleteSelectedContact(ID);
                         this.NotifyDataSetChanged();

@@ -68,10 +68,8 @@ namespace IoSonoQui
 			{
 				do
 				{
-					string id = cursor.GetString(cursor.GetColumnIndex(projection[0]));
 					string name = cursor.GetString(cursor.GetColumnIndex(projection[1]));
 					string number = cursor.GetString(cursor.GetColumnIndex(projection[2]));
-					string hasPhone = cursor.GetString(cursor.GetColumnIndex(projection[3]));
 
 					if (number != null && contactList.IndexOf(name + (" - " + number).Replace("+39", string.Empty)) < 0)
 					{
@@ -105,7 +103,6 @@ namespace IoSonoQui
 				itemName.Add(string.Join("-", lista.GetItemAtPosition(position).ToString().Split('-').SkipLast(1)));
 				itemPosition.Add(position.ToString());
 
-				btnSeleziona.Text = "";
 				btnSeleziona.Text = "Selezionati: " + selectedCount.ToString();
 			}
 			else
@@ -114,7 +111,6 @@ namespace IoSonoQui
 				itemName.Remove(string.Join("-", lista.GetItemAtPosition(position).ToString().Split('-').SkipLast(1)));
 				itemPosition.Remove(position.ToString());
 
-				btnSeleziona.Text = "";
 				btnSeleziona.Text = "Selezionati: " + selectedCount.ToString();
 			}
 		}
@@ -124,7 +120,6 @@ namespace IoSonoQui
 		{
 			int selectedCount = lista.CheckedItemCount;
 
-			btnSeleziona.Text = "";
 			btnSeleziona.Text = "Selezionati: " + selectedCount.ToString();
 		}
 
